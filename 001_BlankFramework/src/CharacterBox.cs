@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace BlankFramework {
+public class CharacterBox : MonoBehaviour {
+    public GameObject CharacterImage;
+    public GameObject BoxFront;
+}
+
+}

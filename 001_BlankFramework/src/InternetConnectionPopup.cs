@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace BlankFramework {
+public class InternetConnectionPopup : PopupPanel {
+}
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+using BlankFramework;
+
+namespace BlankFramework {
+public class SimpleObject : MonoBehaviour {
+
+}
+}
