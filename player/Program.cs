@@ -76,7 +76,7 @@ namespace Player
 			if (cam == null || (cam.cullingMask & (1 << go.layer)) == 0)
 				return;
 			Vector3 p = cam.WorldToScreenPoint(centre);
-			if (p.z < 0 || p.x < 0 || p.y < 0 || p.x > Screen.width || p.y > Screen.height)
+			if (!OnScreen(p))
 				return;
 			list.Add(new Target(PathOf(go.transform), go, p));
 		}
@@ -122,6 +122,11 @@ namespace Player
 				return false;
 			}
 			Vector3 at = new Vector3(p.Value.x, p.Value.y, 0);
+			if (!OnScreen(p.Value))
+			{
+				EngineHost.Print("[player] off screen: " + path + " @ " + Mathf.RoundToInt(at.x) + "," + Mathf.RoundToInt(at.y));
+				return false;
+			}
 			EngineHost.SetPointer(at, false);
 			EngineHost.Step();
 			EngineHost.SetPointer(at, true);
@@ -145,6 +150,11 @@ namespace Player
 			}
 			EngineHost.SetPointer(to, false);
 			EngineHost.Step();
+		}
+
+		static bool OnScreen(Vector3 p)
+		{
+			return p.z >= 0 && p.x >= 0 && p.y >= 0 && p.x <= Screen.width && p.y <= Screen.height;
 		}
 
 		static Camera GuiCamera()

@@ -42,8 +42,8 @@ namespace UnityEngine
 		public void ResetProjectionMatrix() { m_CustomProjection = false; }
 
 		// camera space looks down -z, as Unity's
-		public Matrix4x4 cameraToWorldMatrix => Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one) * Matrix4x4.Scale(new Vector3(1, 1, -1));
-		public Matrix4x4 worldToCameraMatrix => cameraToWorldMatrix.inverse;
+		internal Matrix4x4 cameraToWorldMatrix => Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one) * Matrix4x4.Scale(new Vector3(1, 1, -1));
+		internal Matrix4x4 worldToCameraMatrix => cameraToWorldMatrix.inverse;
 
 		public void Render() { }
 

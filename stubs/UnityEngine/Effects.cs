@@ -45,7 +45,7 @@ namespace UnityEngine
 		bool m_Playing;
 
 		public bool isPlaying => m_Playing;
-		public void Play() { m_Playing = true; EngineHost.Print("[sound] " + gameObject.name); }
+		public void Play() { m_Playing = true; EngineHost.Print("[sound] " + gameObject.name.Replace("(Clone)", "")); }
 		public void Stop() { m_Playing = false; }
 	}
 }

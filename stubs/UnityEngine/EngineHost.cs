@@ -31,6 +31,7 @@ namespace UnityEngine
 			Input.Reset();
 			PlayerPrefs.prefs.Clear();
 			Random.Reset();
+			RenderTexture.active = null;
 		}
 
 		// One frame: input edges, Start, Update, coroutines, LateUpdate, end-of-frame coroutines, pending Destroy, time.

@@ -44,7 +44,7 @@ namespace UnityEngine
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type type)
 		{
-			var c = Attach((Component)Activator.CreateInstance(type, true));
+			var c = Attach((Component)Cloner.New(type));
 			c.OnAttached();
 			if (c is MonoBehaviour mb) EngineHost.RefreshBehaviour(mb);
 			return c;

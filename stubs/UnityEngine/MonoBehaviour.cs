@@ -21,8 +21,6 @@ namespace UnityEngine
 			co.Advance();
 			return co;
 		}
-
-		public void StopAllCoroutines() { foreach (var c in EngineHost.coroutines) if (c.owner == this) c.done = true; }
 	}
 
 	public class YieldInstruction { }

@@ -76,7 +76,7 @@ namespace UnityEngine
 			var map = new Dictionary<Object, Object>(new RefEq());
 			if (!(original is GameObject) && !(original is Component))
 			{
-				var copy = (Object)Activator.CreateInstance(original.GetType(), true);
+				var copy = (Object)New(original.GetType());
 				CopyFields(original, copy, map);
 				copy.name = original.name + "(Clone)";
 				return copy;
@@ -107,7 +107,7 @@ namespace UnityEngine
 			t.m_LocalPosition = st.m_LocalPosition; t.m_LocalRotation = st.m_LocalRotation; t.m_LocalScale = st.m_LocalScale;
 			foreach (var c in src.components)
 				if (!(c is Transform) && !c.destroyed)
-					map[c] = go.Attach((Component)Activator.CreateInstance(c.GetType(), true));
+					map[c] = go.Attach((Component)New(c.GetType()));
 			foreach (var child in st.children.ToArray())
 				CloneObject(child.gameObject, map).transform.SetParent(t, false);
 			return go;
@@ -115,12 +115,19 @@ namespace UnityEngine
 
 		static readonly Assembly engine = typeof(Object).Assembly;
 
+		// made with its parameterless constructor, as Unity does; a class without one gets its shortest, with default arguments
+		internal static object New(Type t)
+		{
+			var ctor = t.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).OrderBy(c => c.GetParameters().Length).First();
+			return ctor.Invoke(ctor.GetParameters().Select(p => p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray());
+		}
+
 		internal static void CopyFields(object src, object dst, Dictionary<Object, Object> map)
 		{
 			for (var t = src.GetType(); t != null && t != typeof(object); t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsNotSerialized) continue;
+					if ((f.Attributes & FieldAttributes.NotSerialized) != 0) continue;
 					if (f.DeclaringType.Assembly != engine &&
 						(f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || !Serializable(f.FieldType))) continue;
 					f.SetValue(dst, CopyValue(f.GetValue(src), map));

@@ -1,7 +1,6 @@
 // Plain stand-in for Unity's engine: Texture, Texture2D and RenderTexture holding pixels (8 bits a channel,
 // row 0 at the bottom), Graphics.Blit, Sprite; PNG through BigGustave.
 using System;
-using System.IO;
 using BigGustave;
 
 namespace UnityEngine
