@@ -584,17 +584,17 @@ namespace BlankFramework
 			
 			//determine the boundaries of the slider
 			var deltaHigh = transform.position + ((Mode == SlideMode.Horizontal)
-				?new Vector3(length * 0.5f - barlength, 0f)
+				?new Vector3(length - barlength, 0f)
 				:new Vector3(0f, length - barlength));
 
-			// deltaLow and deltaHigh are the world positions of the two ends; horizontally the
-			// track half-extent is halved before the bar half-extent is subtracted, vertically it
-			// is not. The pointer coordinate is converted to world space, mapped onto 0..1 between
-			// those ends and clamped, with the upper end mapping to 0 vertically. Example:
-			// horizontal, track extent 4, bar extent 0.5, slider at x 0 gives ends at -1.5 and
-			// 1.5, and a pointer at world x 0.75 gives 0.75.
+			// deltaLow and deltaHigh are the world positions of the two ends: the track half-extent
+			// less the bar half-extent, as BarPositionFromPercentValue places the bar. The pointer
+			// coordinate is converted to world space, mapped onto 0..1 between those ends and
+			// clamped, with the upper end mapping to 0 vertically. Example: horizontal, track extent
+			// 4, bar extent 0.5, slider at x 0 gives ends at -3.5 and 3.5, and a pointer at world
+			// x 1.75 gives 0.75.
 			var deltaLow = transform.position - ((Mode == SlideMode.Horizontal)
-				? new Vector3(length * 0.5f - barlength, 0f)
+				? new Vector3(length - barlength, 0f)
 				: new Vector3(0f, length - barlength));
 
 			//determine where on the slide the mouse is

@@ -172,7 +172,12 @@ namespace BlankFramework
 				{
 					if (ToggleButtons[i].Toggled && i != selectedIndex)
 					{
+						// Disabled while rewritten, as in OnToggleSelectionChanged, so the
+						// group's own handlers don't clear the selected button too.
+						var prevdisable = ToggleButtons[i].Disabled;
+						ToggleButtons[i].Disabled = true;
 						ToggleButtons[i].Toggled = false;
+						ToggleButtons[i].Disabled = prevdisable;
 					}
 				}
 			}
