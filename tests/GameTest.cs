@@ -24,6 +24,9 @@ namespace Tests
 			Environment.SetEnvironmentVariable("HTTP_PROXY", "http://127.0.0.1:9");
 			EngineHost.Reset();
 			EngineHost.Output = Lines.Add;
+			// A fresh launch: no new character left unsaved by an earlier test.
+			BlankFramework.EditGameState.CharacterFile = "";
+			BlankFramework.EditGameState.LastSavedTemp = false;
 		}
 
 		// The player's scene, started: the main menu is open and its buttons listen.
