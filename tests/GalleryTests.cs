@@ -28,7 +28,9 @@ namespace Tests
 		public void TheGalleryShowsEachCharacterScrollsByRowsAndOpensOne()
 		{
 			SaveCharacters(7);
-			Do("tap MainMenuButton", "wait 3", "tap GalleryButton", "wait 3");
+			Do("tap MainMenuButton", "wait 1");
+			Assert.True(Find<MainMenuUIScreen>().MenuOpen);   // the main-menu button opens the menu at once
+			Do("wait 2", "tap GalleryButton", "wait 3");
 			var boxes = GameObject.Find("GalleryArea").GetComponentsInChildren<CharacterBox>();
 			Assert.Equal(7, boxes.Length);
 			var png = new Texture2D(1, 1);
@@ -62,6 +64,8 @@ namespace Tests
 			Assert.StartsWith("ScreenShot_", Path.GetFileName(exported[0]));
 			Assert.Empty(Directory.GetFiles(Path.Combine(DataDir, "PersistentData", "cytera", "TemporaryImages")));
 			Assert.True(Find<ExportNotificationPopup>().Open);
+			Do("wait 3");
+			Assert.Null(Find<ExportNotificationPopup>());   // it closes itself
 			Do("tap BackButton", "wait 3");
 			Assert.NotNull(Find<GalleryUIScreen>());
 		}
