@@ -44,7 +44,10 @@ namespace Tests
 		public void InfoLinksLeaveThroughThePopupAndMoreOpensTheReferralStore()
 		{
 			Start();
-			Do("tap InfoButton", "wait 1", "tap WebsiteButton");
+			Do("tap InfoButton", "wait 1");
+			int mark = Mark();
+			Do("tap WebsiteButton");
+			Assert.Single(Since(mark), "[sound] Click");   // the link disables itself, yet its click sounds
 			Assert.True(Find<LeavingAppPopup>().Open);
 			Assert.DoesNotContain(Lines, l => l.StartsWith("[url]"));
 			Do("tap LeavingConfirm", "tap MoreButton", "tap LeavingConfirm");

@@ -92,10 +92,12 @@ namespace BlankFramework
 						continue;
 
 					bool over = IsUnder(item, point);
+					bool enabled = !item.Disabled;
 					item.OnUp(over);
 
-					//a click sounds, unless the element turned its sound off (as Button does inside its click buffer)
-					if (over && !item.Disabled && !item.DisableSoundEffect && SoundManager.Instance != null)
+					//a click on an enabled element sounds (even if its handler disables it), unless the
+					//element turned its sound off (as Button does inside its click buffer)
+					if (over && enabled && !item.DisableSoundEffect && SoundManager.Instance != null)
 					{
 						SoundManager.Instance.PlaySound(item.SoundToPlay);
 					}
