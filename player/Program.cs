@@ -81,18 +81,17 @@ namespace Player
 			list.Add(new Target(PathOf(go.transform), go, p));
 		}
 
-		// Names from the top down, "(Clone)" dropped, without a camera at the top (GUICamera).
+		// Names from the top down, as GameObject.Find takes them, without a camera at the top (GUICamera).
 		static string PathOf(Transform t)
 		{
-			string path = t.name.Replace("(Clone)", "");
+			string path = t.name;
 			for (t = t.parent; t != null; t = t.parent)
 				if (t.parent != null || t.GetComponent<Camera>() == null)
-					path = t.name.Replace("(Clone)", "") + "/" + path;
+					path = t.name + "/" + path;
 			return path;
 		}
 
-		// The screen point of the object GameObject.Find(path) gives (its collider's centre), or else
-		// of the first tappable object whose path ends with the given one.
+		// The screen point of the object GameObject.Find(path) gives (its collider's centre).
 		public static Vector3? PointOf(string path)
 		{
 			var go = GameObject.Find(path);
@@ -105,9 +104,6 @@ namespace Player
 				if (c3 != null)
 					return Camera.main.WorldToScreenPoint(c3.bounds.center);
 			}
-			foreach (var t in Look())
-				if (t.Path == path || t.Path.EndsWith("/" + path))
-					return t.Point;
 			return null;
 		}
 

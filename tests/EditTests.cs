@@ -66,7 +66,7 @@ namespace Tests
 			Assert.Equal((0f, 0.3f, 1f, 0.6f), (c.r, c.g, c.b, (float)System.Math.Round(c.a, 3)));
 			Assert.Equal(0.05f + 0.4f * 0.3f, paint.paintProjector.orthographicSize, 3);
 			Assert.Null(paint.currentPaintTarget);
-			var at = Commands.PointOf("EditArea/Character/Male").Value;
+			var at = Commands.PointOf("EditArea/Character/Male(Clone)").Value;
 			Commands.Drag(at, at + new Vector3(0, 60, 0));
 			Do("wait 0.2");
 			var body = EditCharacter.prefabModel.GetComponent<PaintableObject>();
