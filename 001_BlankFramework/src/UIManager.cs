@@ -161,11 +161,7 @@ namespace BlankFramework
 		protected bool IsUnder(InteractableFocusableObject obj, Vector3 point)
 		{
 			BoxCollider2D box = obj.GetComponent<BoxCollider2D>();
-			if (box == null || !box.enabled)
-				return false;
-
-			Vector3 local = obj.transform.InverseTransformPoint(point);
-			return Mathf.Abs(local.x) <= box.size.x * 0.5f && Mathf.Abs(local.y) <= box.size.y * 0.5f;
+			return box != null && box.enabled && box.OverlapPoint(point);
 		}
 
 		protected bool IsInside(Transform t, Transform parent)
