@@ -2,14 +2,10 @@
 namespace UnityEngine
 {
 	public enum KeyCode { None = 0, Escape = 27 }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
 	public struct Touch
 	{
-		public int fingerId { get; internal set; }
 		public Vector2 position { get; internal set; }
-		public Vector2 deltaPosition { get; internal set; }
-		public TouchPhase phase { get; internal set; }
 	}
 
 	public static class Input
@@ -35,13 +31,8 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int button) { return button == 0 && !down && lastDown; }
 
 		public static int touchCount { get { return down || lastDown ? 1 : 0; } }
-		public static Touch GetTouch(int index)
-		{
-			var phase = !lastDown ? TouchPhase.Began : !down ? TouchPhase.Ended : pos == lastPos ? TouchPhase.Stationary : TouchPhase.Moved;
-			return new Touch { position = pos, deltaPosition = lastDown ? (Vector2)(pos - lastPos) : Vector2.zero, phase = phase };
-		}
+		public static Touch GetTouch(int index) { return new Touch { position = pos }; }
 
 		public static bool GetKeyDown(KeyCode key) { return key == KeyCode.Escape && back; }
-		public static bool GetKey(KeyCode key) { return key == KeyCode.Escape && back; }
 	}
 }
