@@ -12,15 +12,15 @@ namespace UnityEngine
 	{
 		internal static Vector3 pendingPos;
 		internal static bool pendingDown, pendingBack;
-		static Vector3 pos, lastPos;
+		static Vector3 pos;
 		static bool down, lastDown, back;
 
-		internal static void Reset() { pendingPos = pos = lastPos = Vector3.zero; pendingDown = pendingBack = down = lastDown = back = false; }
+		internal static void Reset() { pendingPos = pos = Vector3.zero; pendingDown = pendingBack = down = lastDown = back = false; }
 
 		// at the start of each frame: take the pointer and back key the host has set
 		internal static void NextFrame()
 		{
-			lastPos = pos; lastDown = down;
+			lastDown = down;
 			pos = pendingPos; down = pendingDown;
 			back = pendingBack; pendingBack = false;
 		}
