@@ -1,6 +1,7 @@
 // Rule tests of the UI framework: the first commit's elements (and the UIPrefabs they load) under a GUI
 // camera, pressed through UIManager with the player's taps and drags.
 using System.Collections.Generic;
+using System.Linq;
 using BlankFramework;
 using Player;
 using UnityEngine;
@@ -174,9 +175,10 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ButtonIgnoresATapWithinASecondOfItsLastClick()
+		public void ButtonIgnoresATapWithinASecondOfItsLastClickAndSoundsAgainAfterIt()
 		{
 			Gui();
+			new GameObject("SoundManager").AddComponent<SoundManager>();
 			var go = (GameObject)Object.Instantiate(Resources.Load("UIPrefabs/Save Button"));
 			go.transform.parent = gui;
 			go.transform.localPosition = new Vector3(0, 0, 1);
@@ -191,6 +193,8 @@ namespace Tests
 			EngineHost.Run(0.5f);
 			Press(go.transform.position);
 			Assert.Equal(2, clicks);
+			// the tap within the buffer was silent; the one after it sounds again
+			Assert.Equal(2, Lines.Count(l => l == "[sound] Click"));
 		}
 
 		[Fact]

@@ -23,6 +23,7 @@ public class Button : InteractableFocusableObject
 
     protected bool mouseDown;
     protected bool WasDisableSoundEffect;
+    protected bool soundOffByBuffer;
 
     public ButtonState State
     {
@@ -89,7 +90,8 @@ public class Button : InteractableFocusableObject
     
     public override void OnDown()
     {
-        WasDisableSoundEffect = DisableSoundEffect;
+        if (!soundOffByBuffer)
+            WasDisableSoundEffect = DisableSoundEffect;
         if (!clickBufferPassed()) return;
         DisableSoundEffect = WasDisableSoundEffect;
 
@@ -100,7 +102,8 @@ public class Button : InteractableFocusableObject
 
     public override void OnUp(bool over)
     {
-        WasDisableSoundEffect = DisableSoundEffect;
+        if (!soundOffByBuffer)
+            WasDisableSoundEffect = DisableSoundEffect;
         if (!clickBufferPassed()) return;
         DisableSoundEffect = WasDisableSoundEffect;
 
@@ -130,7 +133,7 @@ public class Button : InteractableFocusableObject
             passed = true;
         }
 
-        DisableSoundEffect = !passed;
+        DisableSoundEffect = soundOffByBuffer = !passed;
 
         return passed;
     }
