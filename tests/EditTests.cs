@@ -74,6 +74,16 @@ namespace Tests
 			Assert.Same(body.paintableTexture, paint.compositor.outputTexture);
 		}
 
+		// The paint particles fall from the stroke's hit point and leave spatter on the ground.
+		[Fact]
+		public void AStrokeSpattersTheGround()
+		{
+			Start();
+			NewCharacter("Male");
+			Do("tap PaintTab", "drag 300 300 340 500", "wait 3");
+			Assert.NotEmpty(Find<PaintSpatter>().sprites);
+		}
+
 		[Fact]
 		public void ADecalGoesOntoTheCharactersTexture()
 		{

@@ -34,7 +34,7 @@ namespace UnityEngine
 			RenderTexture.active = null;
 		}
 
-		// One frame: input edges, Start, Update, coroutines, LateUpdate, end-of-frame coroutines, pending Destroy, time.
+		// One frame: input edges, Start, Update, coroutines, particles, LateUpdate, end-of-frame coroutines, pending Destroy, time.
 		public static void Step()
 		{
 			Input.NextFrame();
@@ -46,6 +46,8 @@ namespace UnityEngine
 					Call(mb, "Update");
 				}
 			RunCoroutines(false);
+			foreach (var go in objects.ToArray())
+				if (go.activeInHierarchy) foreach (var c in go.components.ToArray()) if (c is ParticleSystem ps) ps.Step();
 			foreach (var mb in Behaviours()) if (!mb.destroyed && mb.isActiveAndEnabled) Call(mb, "LateUpdate");
 			inEndOfFrame = true;
 			RunCoroutines(true);
