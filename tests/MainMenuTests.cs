@@ -41,7 +41,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void InfoLinksLeaveThroughThePopupAndMoreOpensTheReferralStore()
+		public void InfoLinksLeaveThroughThePopupAndMoreOpensTheReferralStoreUntilTheBackKey()
 		{
 			Start();
 			Do("tap InfoButton", "wait 1");
@@ -54,6 +54,14 @@ namespace Tests
 			Assert.Contains("[url] http://www.studio.example", Lines);
 			Assert.Contains("[activity] com.mobilenetwork.referralstore.DMNReferralStoreActivity", Lines);
 			Assert.Null(Find<LeavingAppPopup>());
+
+			// the back key closes the store, which calls the game back; the game stays where it was
+			mark = Mark();
+			Do("back", "wait 1");
+			Assert.Equal(new[] { "[orientation] LandscapeLeft", "[orientation] AutoRotation" }, Since(mark).Where(l => l.StartsWith("[orientation]")));
+			Assert.Contains("[log] Referral Store closed - setting left - UNITY", Since(mark));
+			Assert.IsType<MainMenuGameState>(Find<BlankEngine>().CurrentGameState);
+			Assert.NotNull(GameObject.Find("InfoPanel/MoreButton"));
 		}
 
 		[Fact]

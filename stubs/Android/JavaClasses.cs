@@ -1,6 +1,7 @@
 // Plain stand-ins for the Java classes the game reaches through AndroidJavaClass/AndroidJavaObject:
 // the gallery plugin com.androidplugin.savetocam.ImageSaver, com.unity3d.player.UnityPlayer and its
-// activity, and android.content.Intent. Method names are the Java ones.
+// activity, and android.content.Intent. An activity that the game starts stays in front until the
+// device's back key closes it; the referral store then calls the game back. Method names are the Java ones.
 using System;
 using System.Collections;
 using System.IO;
@@ -54,9 +55,23 @@ namespace UnityEngine.AndroidStandIns
 
 	class Activity
 	{
+		internal static Intent front; // the activity started last, in front of the game
+
 		public void startActivity(AndroidJavaObject intent)
 		{
-			EngineHost.Print("[activity] " + ((Intent)intent.instance).component);
+			front = (Intent)intent.instance;
+			EngineHost.Print("[activity] " + front.component);
+		}
+
+		// the device's back key closes the activity in front, if any; the referral store's Java side then
+		// sends "ReferralClosed" to the "Analytics" object, as UnitySendMessage does
+		internal static bool Back()
+		{
+			if (front == null) return false;
+			if (front.component == "com.mobilenetwork.referralstore.DMNReferralStoreActivity")
+				UnitySendMessage.Later("Analytics", "ReferralClosed", "");
+			front = null;
+			return true;
 		}
 	}
 

@@ -18,7 +18,7 @@ namespace UnityEngine
 		internal static int suppressActivation, loadingAsset;
 		internal static bool inEndOfFrame;
 
-		// Destroys every scene object at once (no callbacks) and clears time, input, PlayerPrefs and coroutines.
+		// Destroys every scene object at once (no callbacks) and clears time, input, PlayerPrefs, coroutines and the activity in front.
 		public static void Reset()
 		{
 			foreach (var go in objects)
@@ -32,6 +32,7 @@ namespace UnityEngine
 			PlayerPrefs.prefs.Clear();
 			Random.Reset();
 			RenderTexture.active = null;
+			AndroidStandIns.Activity.front = null;
 		}
 
 		// One frame: input edges, Start, Update, coroutines, particles, LateUpdate, end-of-frame coroutines, pending Destroy, time.
@@ -68,7 +69,7 @@ namespace UnityEngine
 		}
 
 		public static void SetPointer(Vector3 screenPosition, bool down) { Input.pendingPos = screenPosition; Input.pendingDown = down; }
-		public static void PressBack() { Input.pendingBack = true; }
+		public static void PressBack() { if (!AndroidStandIns.Activity.Back()) Input.pendingBack = true; }
 
 		public static void SendApplicationPause(bool paused)
 		{

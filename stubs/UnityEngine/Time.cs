@@ -1,4 +1,4 @@
-// Plain stand-in for Unity's engine: Time (a fixed 1/30 s step a frame) and Screen (1024 x 768).
+// Plain stand-in for Unity's engine: Time (a fixed 1/30 s step a frame) and Screen (1024 x 768; setting the orientation is printed).
 namespace UnityEngine
 {
 	public static class Time
@@ -16,6 +16,7 @@ namespace UnityEngine
 	{
 		public static int width { get { return 1024; } }
 		public static int height { get { return 768; } }
-		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
+		// what the device would do: printed as "[orientation] ..."
+		public static ScreenOrientation orientation { set { EngineHost.Print("[orientation] " + value); } }
 	}
 }
