@@ -51,7 +51,7 @@ public class iTween : MonoBehaviour
 		t.time = t.Float("time", 1f);
 		t.delay = t.Float("delay", 0f);
 		object ez = t.Get("easetype");
-		t.ease = ez == null ? EaseType.easeOutExpo : ez is EaseType et ? et : Enum.Parse<EaseType>(ez.ToString(), true);
+		t.ease = ez == null ? EaseType.easeOutExpo : (EaseType)ez;
 		t.local = t.Get("islocal") is bool b && b;
 		live.Add(t);
 	}
@@ -82,7 +82,7 @@ public class iTween : MonoBehaviour
 		if (p >= 1f)
 		{
 			End();
-			Send("oncomplete", Get("oncompleteparams"), args.ContainsKey("oncompleteparams"));
+			Send("oncomplete", null, false);
 		}
 	}
 
@@ -97,19 +97,19 @@ public class iTween : MonoBehaviour
 		{
 			case "move":
 				fromV = local ? transform.localPosition : transform.position;
-				toV = Target("position", fromV, local);
+				toV = Target("position", fromV);
 				break;
 			case "scale":
 				fromV = transform.localScale;
-				toV = Target("scale", fromV, true);
+				toV = Target("scale", fromV);
 				break;
 			case "value":
 				fromF = Float("from", 0f);
 				toF = Float("to", 0f);
 				break;
 			case "fade":
-				toF = Float("alpha", Float("amount", 0f));
-				var rs = Get("includechildren") is bool ch && !ch ? new[] { GetComponent<Renderer>() } : GetComponentsInChildren<Renderer>();
+				toF = Float("alpha", 0f);
+				var rs = GetComponentsInChildren<Renderer>();
 				fades = new List<(Renderer, float, float)>();
 				foreach (var r in rs)
 				{
@@ -122,15 +122,12 @@ public class iTween : MonoBehaviour
 		}
 	}
 
-	// the end vector: "position"/"scale" (Vector3 or Transform), then "x"/"y"/"z" alone
-	Vector3 Target(string key, Vector3 v, bool localSpace)
+	// the end vector: "position"/"scale", then "y" alone
+	Vector3 Target(string key, Vector3 v)
 	{
 		var o = Get(key);
 		if (o is Vector3 vv) v = vv;
-		else if (o is Transform tr) v = key == "scale" ? tr.localScale : localSpace ? tr.localPosition : tr.position;
-		if (Get("x") != null) v.x = Float("x", 0f);
 		if (Get("y") != null) v.y = Float("y", 0f);
-		if (Get("z") != null) v.z = Float("z", 0f);
 		return v;
 	}
 
@@ -165,7 +162,7 @@ public class iTween : MonoBehaviour
 	void Send(string key, object value, bool withValue)
 	{
 		if (!(Get(key) is string method)) return;
-		var target = Get(key + "target") as GameObject ?? gameObject;
+		var target = Get("oncompletetarget") as GameObject ?? gameObject;
 		if (target == null) return;
 		if (withValue) target.SendMessage(method, value); else target.SendMessage(method);
 	}

@@ -45,8 +45,7 @@ namespace UnityEngine
 
 		internal static T Wrap<T>(object r)
 		{
-			if (r != null && !(r is T) && typeof(T) == typeof(AndroidJavaObject)) r = new AndroidJavaObject(r);
-			return (T)r;
+			return (T)(object)new AndroidJavaObject(r);
 		}
 
 		public void Dispose() { }
@@ -60,9 +59,7 @@ namespace UnityEngine
 
 		public T GetStatic<T>(string fieldName)
 		{
-			var t = Type();
-			var p = t.GetProperty(fieldName);
-			return Wrap<T>(p != null ? p.GetValue(null) : t.GetField(fieldName).GetValue(null));
+			return Wrap<T>(Type().GetField(fieldName).GetValue(null));
 		}
 	}
 

@@ -12,12 +12,9 @@ namespace UnityEngine
 		public static void LogError(object message) { EngineHost.Print("[error] " + message); }
 	}
 
-	public enum RuntimePlatform { WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
-
 	public static class Application
 	{
 		public static bool isEditor { get { return false; } }
-		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static string persistentDataPath
 		{
 			get
@@ -36,8 +33,7 @@ namespace UnityEngine
 		internal static readonly Dictionary<string, string> prefs = new Dictionary<string, string>();
 		public static bool HasKey(string key) { return prefs.ContainsKey(key); }
 		public static void SetString(string key, string value) { prefs[key] = value; }
-		public static string GetString(string key, string defaultValue = "") { return prefs.TryGetValue(key, out var v) ? v : defaultValue; }
-		public static void DeleteKey(string key) { prefs.Remove(key); }
+		public static string GetString(string key) { return prefs.TryGetValue(key, out var v) ? v : ""; }
 	}
 
 	public static class Random

@@ -1,4 +1,4 @@
-// Plain stand-in for Unity's engine: ParticleSystem, Projector, GUIText, AudioSource and AudioClip
+// Plain stand-in for Unity's engine: ParticleSystem, Projector, GUIText and AudioSource
 // (no projection or audio; a sound played and a text shown are printed through EngineHost). A playing
 // ParticleSystem gives off one particle a frame from its position, which falls under gravity (9.81 down)
 // for startLifetime seconds; no shapes, speeds, colours or other modules.
@@ -51,24 +51,16 @@ namespace UnityEngine
 
 	public class GUIText : GUIElement
 	{
-		string m_Text = "";
 		public Vector2 pixelOffset;
 		// what the device would show: printed as "[text] ..."
-		public string text { get => m_Text; set { m_Text = value; EngineHost.Print("[text] " + value); } }
-	}
-
-	public class AudioClip : Object
-	{
+		public string text { set { EngineHost.Print("[text] " + value); } }
 	}
 
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip;
 		public bool loop;
-		bool m_Playing;
 
-		public bool isPlaying => m_Playing;
-		public void Play() { m_Playing = true; EngineHost.Print("[sound] " + gameObject.name.Replace("(Clone)", "")); }
-		public void Stop() { m_Playing = false; }
+		public void Play() { EngineHost.Print("[sound] " + gameObject.name.Replace("(Clone)", "")); }
+		public void Stop() { }
 	}
 }

@@ -77,7 +77,7 @@ namespace UnityEngine
 				if (!mb.destroyed && mb.isActiveAndEnabled)
 				{
 					var m = FindMethod(mb.GetType(), "OnApplicationPause", 1);
-					if (m != null) Invoke(m, mb, m.GetParameters().Length == 1 ? new object[] { paused } : null);
+					if (m != null) Invoke(m, mb, new object[] { paused });
 				}
 		}
 

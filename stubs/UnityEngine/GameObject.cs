@@ -25,7 +25,6 @@ namespace UnityEngine
 		internal Component Attach(Component c) { c.m_GameObject = this; components.Add(c); return c; }
 
 		public Transform transform { get { return m_Transform; } }
-		public GameObject gameObject { get { return this; } }
 		public int layer { get; set; }
 		public string tag { get { return m_Tag; } set { m_Tag = value; } }
 
@@ -56,7 +55,6 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public T[] GetComponents<T>() { return components.FindAll(c => c is T).ConvertAll(c => (T)(object)c).ToArray(); }
 
 		public Component GetComponentInChildren(Type type)
 		{
@@ -83,7 +81,7 @@ namespace UnityEngine
 		}
 
 		// Calls a public or private method of that name (no argument or one) on every component.
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		public void SendMessage(string methodName, object value = null)
 		{
 			if (!activeInHierarchy) return;
 			bool received = false;
@@ -94,12 +92,11 @@ namespace UnityEngine
 				if (m == null) continue;
 				received = true;
 				var ps = m.GetParameters();
-				EngineHost.Invoke(m, c, ps.Length == 0 ? null : new[] { value ?? (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null) });
+				EngineHost.Invoke(m, c, ps.Length == 0 ? null : new[] { value });
 			}
-			if (!received && options == SendMessageOptions.RequireReceiver)
+			if (!received)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
 		// Unity 4 shortcuts
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
@@ -112,14 +109,14 @@ namespace UnityEngine
 		// "B" finds an active object named B; "A/B" an active B whose parent is named A (and so on up).
 		public static GameObject Find(string name)
 		{
-			var parts = name.Trim('/').Split('/');
+			var parts = name.Split('/');
 			foreach (var go in EngineHost.objects.ToArray())
 			{
 				if (!go.activeInHierarchy) continue;
 				var t = go.transform;
 				int i = parts.Length - 1;
 				while (i >= 0 && t != null && t.gameObject.name == parts[i]) { t = t.parent; i--; }
-				if (i < 0 && (!name.StartsWith("/") || t == null)) return go;
+				if (i < 0) return go;
 			}
 			return null;
 		}

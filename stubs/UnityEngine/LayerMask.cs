@@ -9,7 +9,6 @@ namespace UnityEngine
 	public struct LayerMask
 	{
 		int m_Mask;
-		public int value { get { return m_Mask; } set { m_Mask = value; } }
 		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
 		public static implicit operator LayerMask(int mask) { return new LayerMask { m_Mask = mask }; }
 		public static int NameToLayer(string layerName)
@@ -17,7 +16,6 @@ namespace UnityEngine
 			foreach (var kv in TagManager.Layers) if (kv.Value == layerName) return kv.Key;
 			return -1;
 		}
-		public static string LayerToName(int layer) { return TagManager.Layers.TryGetValue(layer, out var n) ? n : ""; }
 	}
 
 	static class TagManager
@@ -31,8 +29,8 @@ namespace UnityEngine
 		static void Load()
 		{
 			if (layers != null) return;
-			layers = new Dictionary<int, string> { { 0, "Default" }, { 1, "TransparentFX" }, { 2, "Ignore Raycast" }, { 4, "Water" }, { 5, "UI" } };
-			tags = new HashSet<string> { "Untagged", "Respawn", "Finish", "EditorOnly", "MainCamera", "Player", "GameController" };
+			layers = new Dictionary<int, string>();
+			tags = new HashSet<string>();
 			var file = Path.Combine(AppContext.BaseDirectory, "TagManager.txt");
 			if (!File.Exists(file)) return;
 			foreach (var raw in File.ReadAllLines(file))
@@ -53,7 +51,6 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class RangeAttribute : Attribute
 	{
-		public readonly float min, max;
-		public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+		public RangeAttribute(float min, float max) { }
 	}
 }

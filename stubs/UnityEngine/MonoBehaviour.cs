@@ -58,7 +58,6 @@ namespace UnityEngine
 				waitFrame = Time.frame;
 				waitInEnd = EngineHost.inEndOfFrame;
 				if (wait is WaitForSeconds w) resumeAt = Time.exactTime + w.seconds;
-				else if (wait is IEnumerator nested) wait = owner.StartCoroutine(nested);
 				if (!(wait is Coroutine c)) return;
 				if (!c.done) { c.waiter = this; return; }
 			}

@@ -20,7 +20,6 @@ namespace UnityEngine
 		}
 
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
-		public override int GetHashCode() { return base.GetHashCode(); }
 		public override bool Equals(object o) { return o is Object x ? this == x : o == null && destroyed; }
 
 		static bool Dead(Object o) { return (object)o == null || o.destroyed; }
@@ -50,7 +49,6 @@ namespace UnityEngine
 			foreach (var go in EngineHost.objects)
 			{
 				if (!go.activeInHierarchy) continue;
-				if (type.IsInstanceOfType(go)) found.Add(go);
 				foreach (var c in go.components) if (type.IsInstanceOfType(c) && !c.destroyed) found.Add(c);
 			}
 			var arr = Array.CreateInstance(type, found.Count);

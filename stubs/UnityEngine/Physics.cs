@@ -1,5 +1,5 @@
 // Plain stand-in for Unity's engine: Physics queries and the colliders (no simulation: rays and sphere casts
-// are tested against each enabled collider's box, sphere or bounds).
+// are tested against each enabled collider's box or bounds).
 using System;
 
 namespace UnityEngine
@@ -8,17 +8,11 @@ namespace UnityEngine
 	{
 		public const int DefaultRaycastLayers = ~(1 << 2);
 
-		public static bool Raycast(Ray ray) => Raycast(ray, out _, float.PositiveInfinity, DefaultRaycastLayers);
 		public static bool Raycast(Ray ray, out RaycastHit hit) => Raycast(ray, out hit, float.PositiveInfinity, DefaultRaycastLayers);
-		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) => Raycast(ray, out hit, maxDistance, DefaultRaycastLayers);
 		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask) => Cast(ray, 0f, maxDistance, layerMask, out hit);
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-			=> Cast(new Ray(origin, direction), 0f, maxDistance, layerMask, out hit);
 
 		public static bool SphereCast(Ray ray, float radius, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 			=> Cast(ray, radius, maxDistance, layerMask, out _);
-		public static bool SphereCast(Ray ray, float radius, out RaycastHit hit, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-			=> Cast(ray, radius, maxDistance, layerMask, out hit);
 
 		// nearest hit among enabled colliders of active objects on the mask's layers
 		static bool Cast(Ray ray, float radius, float maxDistance, int layerMask, out RaycastHit hit)
@@ -82,25 +76,6 @@ namespace UnityEngine
 		}
 	}
 
-	public class SphereCollider : Collider
-	{
-		public Vector3 center = Vector3.zero;
-		public float radius = 0.5f;
-		float WorldRadius { get { Vector3 s = transform.lossyScale; return radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))); } }
-		public override Bounds bounds => new Bounds(transform.TransformPoint(center), Vector3.one * (WorldRadius * 2f));
-
-		internal override bool Intersect(Ray ray, float pad, out float dist, out Vector3 normal)
-		{
-			Vector3 c = transform.TransformPoint(center), oc = ray.origin - c;
-			float r = WorldRadius + pad, b = Vector3.Dot(oc, ray.direction), q = oc.sqrMagnitude - r * r, disc = b * b - q;
-			dist = 0; normal = Vector3.zero;
-			if (q <= 0 || disc < 0 || b > 0) return false;
-			dist = -b - Mathf.Sqrt(disc);
-			normal = (ray.GetPoint(dist) - c).normalized;
-			return true;
-		}
-	}
-
 	// tested by its renderer's bounds (a unit cube under the transform without one)
 	public class MeshCollider : Collider
 	{
@@ -114,7 +89,6 @@ namespace UnityEngine
 	{
 		public Vector2 offset;
 		public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
-		public virtual bool OverlapPoint(Vector2 point) => false;
 	}
 
 	public class BoxCollider2D : Collider2D
@@ -142,7 +116,7 @@ namespace UnityEngine
 			}
 		}
 
-		public override bool OverlapPoint(Vector2 point)
+		public bool OverlapPoint(Vector2 point)
 		{
 			// the point at the collider's depth, in local space
 			Transform t = transform;

@@ -6,15 +6,14 @@ namespace UnityEngine
 {
 	public class Renderer : Component
 	{
-		bool m_Enabled = true;
 		Material m_Material;
 		[NonSerialized] bool m_OwnMaterial; // this renderer's own copy was made (a clone makes its own again)
 		public int sortingOrder;
 
-		public bool enabled { get => m_Enabled; set => m_Enabled = value; }
+		public bool enabled { set { } }
 		public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
 
-		public Material sharedMaterial { get => m_Material; set { m_Material = value; m_OwnMaterial = false; } }
+		public Material sharedMaterial { set { m_Material = value; m_OwnMaterial = false; } }
 		// the first get copies the shared material for this renderer alone, as Unity does
 		public Material material
 		{

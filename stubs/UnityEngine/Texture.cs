@@ -42,11 +42,8 @@ namespace UnityEngine
 		public void SetPixel(int x, int y, Color c)
 		{
 			if (m_Width == 0 || m_Height == 0) return;
-			if (format == TextureFormat.RGB24) c.a = 1f;
 			Pixels[Mod(y, m_Height) * m_Width + Mod(x, m_Width)] = c;
 		}
-		public Color[] GetPixels() => Array.ConvertAll(Pixels, p => (Color)p);
-		public void SetPixels(Color[] colors) { for (int i = 0; i < colors.Length && i < Pixels.Length; i++) SetPixel(i % m_Width, i / m_Width, colors[i]); }
 		public void Apply() { }
 
 		// copies the rect of RenderTexture.active to (destX, destY)
@@ -101,13 +98,12 @@ namespace UnityEngine
 		public int depth;
 		public RenderTextureFormat format;
 		public bool useMipMap;
-		bool m_Created;
 
 		public RenderTexture(int width, int height, int depth) { Resize(width, height); this.depth = depth; }
 		public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { this.format = format; }
 		public RenderTexture(int width, int height, int depth, RenderTextureFormat format, RenderTextureReadWrite readWrite) : this(width, height, depth, format) { }
 
-		public bool Create() { m_Created = true; return true; }
+		public bool Create() { return true; }
 		public void MarkRestoreExpected() { }
 	}
 
@@ -123,7 +119,6 @@ namespace UnityEngine
 				for (int x = 0; x < w; x++)
 					to[y * w + x] = sw == 0 || sh == 0 ? default : source.Pixels[(y * sh / h) * sw + x * sw / w];
 		}
-		public static void Blit(Texture source, RenderTexture dest, Material mat) => Blit(source, dest);
 	}
 
 	public class Sprite : Object
@@ -141,8 +136,6 @@ namespace UnityEngine
 			name = texture != null ? texture.name : ""
 		};
 
-		public Texture2D texture => m_Texture;
-		public Rect rect => m_Rect;
 		public Rect textureRect => m_Rect;
 		// local bounds: the rect in units around the pivot
 		public Bounds bounds => new Bounds(
