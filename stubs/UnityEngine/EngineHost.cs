@@ -47,8 +47,7 @@ namespace UnityEngine
 					Call(mb, "Update");
 				}
 			RunCoroutines(false);
-			foreach (var go in objects.ToArray())
-				if (go.activeInHierarchy) foreach (var c in go.components.ToArray()) if (c is ParticleSystem ps) ps.Step();
+			foreach (var ps in Object.FindObjectsOfType<ParticleSystem>()) ps.Step();
 			foreach (var mb in Behaviours()) if (!mb.destroyed && mb.isActiveAndEnabled) Call(mb, "LateUpdate");
 			inEndOfFrame = true;
 			RunCoroutines(true);
