@@ -112,6 +112,7 @@ namespace Tests
 			Assert.Equal(new[] { "0 Bow", "1 Watch", "2 " }, xml.Element("accessories").Elements()
 				.Select(a => a.Element("id").Value + " " + a.Element("configId")?.Value));
 			Assert.NotNull(Find<GalleryUIScreen>());
+			Assert.True(GameObject.Find("EditArea/PhotoBooth").GetComponent<PhotoBooth>().cam.targetTexture == null);
 		}
 
 		[Fact]
@@ -138,9 +139,14 @@ namespace Tests
 					File.Copy(Path.ChangeExtension(data, ext), Path.Combine(SaveDir, "Copy" + i + ext));
 			NewCharacter(null);
 			Assert.True(Find<CharacterLimitPopup>().Open);
+			for (int i = 27; i < 31; i++)
+				foreach (var ext in new[] { ".data", ".png" })
+					File.Copy(Path.ChangeExtension(data, ext), Path.Combine(SaveDir, "Copy" + i + ext));
 			Do("tap GoToGalleryButton", "wait 3");
 			Assert.NotNull(Find<GalleryUIScreen>());
 			Assert.Null(Find<CharacterLimitPopup>());
+			Assert.Equal(27, GameObject.Find("GalleryArea").GetComponentsInChildren<CharacterBox>().Length);
+			Assert.DoesNotContain(Lines, l => l.StartsWith("[error]"));
 		}
 	}
 }

@@ -38,9 +38,11 @@ namespace Tests
 			Assert.All(boxes, b => Assert.Equal(png.width, b.CharacterImage.renderer.material.mainTexture.width));
 			var camera = Find<GalleryCameraController>();
 			Assert.Equal((1.5f, 4.5f), (camera.minBound, camera.maxBound));
+			var images = boxes.Select(b => b.CharacterImage.renderer.material.mainTexture).ToList();
 			Do("tap Shelf0/Anchor1", "wait 3");
 			Assert.NotNull(Find<OptionUIScreen>());
 			Assert.Equal("Female", GameObject.Find("OptionArea").GetComponentInChildren<Character>().prefabId);
+			Assert.All(images, t => Assert.True(t == null));   // released when the gallery was left
 		}
 
 		[Fact]
@@ -59,6 +61,7 @@ namespace Tests
 		{
 			SaveCharacters(1);
 			Do("tap Shelf0/Anchor1", "wait 3", "tap ExportButton");
+			Assert.True(GameObject.Find("OptionArea/PhotoBooth").GetComponent<PhotoBooth>().cam.targetTexture == null);
 			var exported = Directory.GetFiles(Path.Combine(DataDir, "DeviceGallery"));
 			Assert.Single(exported);
 			Assert.StartsWith("ScreenShot_", Path.GetFileName(exported[0]));

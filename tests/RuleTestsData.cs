@@ -141,6 +141,7 @@ namespace Tests
 
 			spatter.AddSpatter(Vector3.zero, Red);
 			var first = spatter.sprites.Peek();
+			var firstObject = first.gameObject;
 			Assert.Equal(new Color(0.5f, 0, 0, 0.75f), first.color);
 			spatter.AddSpatter(Vector3.zero, Red);
 			Assert.Equal(0.75f - 0.75f / max, first.color.a, 4);
@@ -153,6 +154,7 @@ namespace Tests
 			EngineHost.Step();
 			Assert.Equal(max, spatter.sprites.Count);
 			Assert.True(first == null);
+			Assert.True(firstObject == null);
 			Assert.DoesNotContain(spatter.sprites, s => s == first);
 		}
 	}

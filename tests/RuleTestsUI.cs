@@ -162,11 +162,12 @@ namespace Tests
 			Commands.Drag(from, from + new Vector3(0, 100, 0));
 			EngineHost.Step();
 			Assert.Equal(0.5f, scroll.ScrollBar.PercentValue, 3);
+			// the items span 4.64 units (y 1.32 to -3.32); a full scroll moves them 4.64 - 1.5 up
 			float moved = items[1].transform.position.y - y1;
-			Assert.True(moved > 0.5f);
+			Assert.Equal(0.5f * (4.64f - 1.5f), moved, 3);
 			Assert.Equal(moved, items[3].transform.position.y - y3, 4);
 			Assert.Equal(0, released[1]);
-			Assert.Equal(new[] { true, false, false, false, true }, System.Array.ConvertAll(items, b => b.Disabled));
+			Assert.Equal(new[] { true, true, false, false, false }, System.Array.ConvertAll(items, b => b.Disabled));
 
 			// A tap without a move is a click and leaves the scroll where it was.
 			Do("tap Item2");
@@ -195,6 +196,30 @@ namespace Tests
 			Assert.Equal(2, clicks);
 			// the tap within the buffer was silent; the one after it sounds again
 			Assert.Equal(2, Lines.Count(l => l == "[sound] Click"));
+
+			// pressed, the button holds the focus; disabled, it lets go of it
+			EngineHost.Run(1.1f);
+			EngineHost.SetPointer(cam.WorldToScreenPoint(go.transform.position), true);
+			EngineHost.Step();
+			Assert.Same(button, FocusManager.Instance.Focus);
+			button.Disabled = true;
+			Assert.Null(FocusManager.Instance.Focus);
+		}
+
+		// Without a GUI camera the slider still makes its bar and buttons, and maps through the main camera.
+		[Fact]
+		public void SliderWithoutAGuiCameraFallsBackToTheMainCamera()
+		{
+			var main = new GameObject("Main Camera");
+			main.tag = "MainCamera";
+			main.transform.position = new Vector3(0, 0, -10);
+			var cam = main.AddComponent<Camera>();
+			cam.orthographic = true;
+			cam.orthographicSize = 5;
+			var slider = Ui("Track", "Art/Blank256x64", null, Vector3.zero).AddComponent<Slider>();
+			Assert.Contains("[warning] Could not get GUICamera ref", Lines);
+			Assert.NotNull(slider.IncreaseIcon);
+			Assert.NotNull(slider.SliderBar);
 		}
 
 		[Fact]
@@ -214,6 +239,13 @@ namespace Tests
 
 			Do("wait 2", "tap CreateTab");
 			Assert.Equal(-1, drawer.SelectedIndex);
+
+			// opened with no tab selected, the drawer still opens to a tab after it
+			drawer.Toggle();
+			Do("wait 2");
+			drawer.OpenTo(0);
+			Do("wait 2");
+			Assert.Equal(0, (drawer.FullExpandedPosition - drawer.transform.position).magnitude, 3);
 		}
 	}
 }

@@ -56,6 +56,7 @@ namespace BlankFramework
             freeNoise.Apply();
 
             Graphics.Blit(freeNoise, outputTexture);
+            Destroy(freeNoise);
         }
 
         public void ClearOutput()
@@ -122,6 +123,7 @@ namespace BlankFramework
             layer.renderer.enabled = false;
 
             Destroy(layer);
+            Destroy(drawTest);
         }
 
         public void RenderToSelf()

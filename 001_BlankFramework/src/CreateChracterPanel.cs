@@ -112,6 +112,7 @@ namespace BlankFramework
 			if(engineRef == null)
 			{
 				Debug.LogError("No engine reference, so could not load character");
+				return;
 			}
 			
 			EditGameState.CharacterFile = "Character_"+Random.Range(0,10000000)+"_"+System.DateTime.Now.Ticks+".data";

@@ -69,7 +69,7 @@ namespace BlankFramework
 					decal.transform.localScale = Vector3.one;
 					Bounds spriteBounds = ((SpriteRenderer)decal.renderer).sprite.bounds;
 					Vector3 size = spriteBounds.size;
-					if (i == 0)
+					if (xMove == 0)
 					{
 						xMove = size.x + padding;
 						yMove = -(size.y + padding);

@@ -49,14 +49,14 @@ namespace BlankFramework{
 				);
 			}
 			set{
-				int val = Mathf.Clamp(value, 0 , Tabs.ToggleButtons.Length - 1);
+				int val = Tabs != null ? Mathf.Clamp(value, 0 , Tabs.ToggleButtons.Length - 1) : value;
 				_selectedIndex = val;
 				if(Tabs != null){
 					if(!Tabs.ToggleButtons[val].Toggled){
 						Tabs.ToggleButtons[val].ForceSelection();
 					}
 				}else{
-					HandleOnTabChanged(Tabs.SelectedToggleButon);
+					HandleOnTabChanged(null);
 				}
 			}
 		}
@@ -101,7 +101,8 @@ namespace BlankFramework{
 				Debug.LogWarning("Could not grab offsetRef");
 			}
 
-			guiCamRef = GameObject.Find("GUICamera").GetComponent<Camera>();
+			GameObject guiCam = GameObject.Find("GUICamera");
+			guiCamRef = guiCam != null ? guiCam.GetComponent<Camera>() : null;
 			if(guiCamRef == null){
 				Debug.LogWarning("Could not get guiCamRef");
 			}
@@ -109,7 +110,6 @@ namespace BlankFramework{
 			Bounds box = renderer.bounds;
 
 			//Calculate our default closed location
-			GameObject guiCam = GameObject.Find("GUICamera");
 			Camera cam = guiCam != null ? guiCam.GetComponent<Camera>() : null;
 			if(cam != null){
 				//set upper right corner of our drawer to upper right corner of the screen
@@ -281,10 +281,10 @@ namespace BlankFramework{
 
 		//force some alignment.
 		public void UpdatePanelPosition(){
+			transitioning = false;
 			if(SelectedIndex < 0){
 				return;
 			}
-			transitioning = false;
 			//get effector's worldspace bound.
 			DrawerPanel effector = Panels[SelectedIndex];
 

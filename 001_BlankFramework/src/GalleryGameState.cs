@@ -80,7 +80,7 @@ namespace BlankFramework {
 			float cameraOffset = area.cameraTarget.transform.position.y - firstShelf;
 			float lastShelf = firstShelf;
 			if ( rowCount > 2 ) {
-				lastShelf = shelves[rowCount - 2].transform.position.y;
+				lastShelf = shelves[Math.Min(rowCount - 2, shelves.Length - 1)].transform.position.y;
 			}
 
 			firstShelf += cameraOffset;
@@ -143,6 +143,7 @@ namespace BlankFramework {
 
 
 					if ( currentBox != null ) {
+						UnityEngine.Object.Destroy(currentBox.CharacterImage.renderer.material.mainTexture);
 						currentBox.CharacterImage.renderer.material.SetTexture("_MainTex", emptyTexture);
 					}
 

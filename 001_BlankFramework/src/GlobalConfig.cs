@@ -84,7 +84,7 @@ namespace BlankFramework
 				}
 				else
 				{
-					string [] args = line.Split('=');
+					string [] args = line.Split(new char[] {'='}, 2);
 					if (args.Length < 2)
 					{
 						Debug.LogError("MALFORMED CONFIG FILE - please adjust to [property]=[value]");

@@ -50,8 +50,8 @@ namespace BlankFramework
             get { return disabled; }
             set
             {
-                disabled = value;
                 RemoveFocus();
+                disabled = value;
                 DirtyFlag = true;
             }
         }

@@ -42,6 +42,7 @@ public class NetworkUtil : MonoBehaviour {
                 IsConnectedToInternet = false;
                 yield return new WaitForSeconds(failRetry);
             }
+            test.Dispose();
 
             yield return null;
         }

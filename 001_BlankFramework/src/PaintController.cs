@@ -30,7 +30,7 @@ public class PaintController : MonoBehaviour
     public void Start()
     {
         paintCompositor.ShowBackgroundLayer = false;
-        paintCompositor.camera.cullingMask = this.paintProjector.gameObject.layer | ~paintProjector.ignoreLayers;
+        paintCompositor.camera.cullingMask = (1 << this.paintProjector.gameObject.layer) | ~paintProjector.ignoreLayers;
 
 
         paintCompositor.MaskOutput();

@@ -58,7 +58,7 @@ namespace BlankFramework
 			sprites.Enqueue(spatter);
 			if (sprites.Count > maxSprites)
 			{
-				Destroy(sprites.Dequeue());
+				Destroy(sprites.Dequeue().gameObject);
 			}
 		}
 

@@ -66,6 +66,9 @@ namespace BlankFramework
 			
 			CapturedTexture.ReadPixels(new Rect(0, 0, cam.targetTexture.width, cam.targetTexture.height), 0, 0);
 			CapturedTexture.Apply();
+			RenderTexture.active = null;
+			cam.targetTexture = null;
+			Destroy(renderTexture);
 			this.CapturedTexture = CapturedTexture;
 			string imagePath = FileManager.SaveImageToFile (CapturedTexture);
 			OptionUIScreen optionScreen = GameObject.FindObjectOfType<OptionUIScreen> ();
@@ -113,6 +116,9 @@ namespace BlankFramework
             Debug.LogWarning("w: " + w + " h: " + h + " hw: " + hw + " hh: " + hh + " qw: " + qw + " qh: " + qh);
             texture.ReadPixels(new Rect(ohw-qw, qh, hw, hh), 0, 0);
             texture.Apply();
+            RenderTexture.active = null;
+            cam.targetTexture = null;
+            Destroy(renderTexture);
 
             this.CapturedTexture = texture;
             FileManager.SaveCharacterForGallery(c, texture);

@@ -39,9 +39,9 @@ namespace BlankFramework
 			get{return disabled;}
 			set
 			{
+				RemoveFocus();
 				disabled = value;
 				ScrollBar.Disabled = disabled;
-				RemoveFocus();
 				DirtyFlag = true;
 			}
 		}

@@ -64,7 +64,7 @@ namespace BlankFramework
 			float childExtentX = ((maxes[1].x + maxesBounds[1].x) - (maxes[0].x - maxesBounds[0].x)) - this.collider.bounds.extents.x;
 			childExtentX = Math.Max(childExtentX, this.collider.bounds.extents.x);
 			
-			float childExtentY = (maxes[1].y + maxesBounds[1].y) - (maxes[0].y - maxesBounds[0].y) + (this.collider.bounds.extents.y);
+			float childExtentY = (maxes[1].y - maxesBounds[1].y) - (maxes[0].y + maxesBounds[0].y) + (this.collider.bounds.extents.y);
 			childExtentY = Math.Min(childExtentY, this.collider.bounds.extents.y);
 			
 			ChildExtents = new Vector3(childExtentX, childExtentY, 0);

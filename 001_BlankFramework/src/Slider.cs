@@ -147,6 +147,10 @@ namespace BlankFramework
 				RemoveIncreaseIconHandlers();
 				RemoveDecreaseIconHandlers();
 
+				// Focus is dropped on every set, even when the disabled state does not actually
+				// change; before the set, while this slider and its children still count as enabled.
+				RemoveFocus();
+
 				//update disabled state
 				disabled = value;
 				SliderBar.Disabled = disabled;
@@ -165,10 +169,6 @@ namespace BlankFramework
 					AddIncreaseIconHandlers();
 					AddDecreaseIconHandlers();
 				}
-
-				// Focus is dropped on every set, even when the disabled state does not actually
-				// change.
-				RemoveFocus();
 
 				DirtyFlag = true;
 			}
@@ -274,7 +274,8 @@ namespace BlankFramework
 			base.Initialize();
 
 			//find the gui camera ref
-			guiCamRef = GameObject.Find("GUICamera").GetComponent<Camera>();
+			GameObject guiCam = GameObject.Find("GUICamera");
+			guiCamRef = guiCam != null ? guiCam.GetComponent<Camera>() : null;
 
 			// When no GUI camera is held, ScreenToBarPosition falls back to Camera.main.
 			if(guiCamRef == null)

@@ -84,6 +84,7 @@ namespace BlankFramework {
 			AudioSource source = GetSound(sound);
 			if (source != null)
 			{
+				source.loop = false;
 				source.Play();
 			}
 			else
