@@ -24,6 +24,10 @@ public class ReferralStoreWrapper : MonoBehaviour {
 		AndroidJavaClass referralStoreClass = new AndroidJavaClass("com.mobilenetwork.referralstore.DMNReferralStoreActivity");
 		AndroidJavaObject intentObject = new AndroidJavaObject("android.content.Intent", activity, referralStoreClass);
 		activity.Call("startActivity", intentObject);
+		intentObject.Dispose();
+		referralStoreClass.Dispose();
+		activity.Dispose();
+		unityPlayer.Dispose();
 	}
 
 	public void ReferralClosed(string nuthin)
