@@ -37,12 +37,12 @@ public class DMOAnalyticsWrapper : MonoBehaviour
 	public void LogGameAction(CyteraAnalytics.EventContext context)
     {
         //Very intentionally calling with 'Game Action'
-		DMOAnalytics.SharedAnalytics.LogGameAction((Dictionary<string, object>)context.context);
+		DMOAnalytics.SharedAnalytics.LogGameAction(context.context);
     }
 
     public void LogEventWithContext(CyteraAnalytics.EventContext context)
     {
-		DMOAnalytics.SharedAnalytics.LogAnalyticsEventWithContext(context.eventName, (Dictionary<string, object>)context.context);
+		DMOAnalytics.SharedAnalytics.LogAnalyticsEventWithContext(context.eventName, context.context);
     }
 
     public void LogEvent(string eventName)

@@ -69,7 +69,7 @@ namespace BlankFramework{
 		protected override void Initialize (){
 			base.Initialize ();
 
-			((BoxCollider2D)GetComponent<BoxCollider2D>()).enabled = false;
+			GetComponent<BoxCollider2D>().enabled = false;
 			
 			//look for children tabs if available
 			//else load them
@@ -77,7 +77,7 @@ namespace BlankFramework{
 			ToggleButtonGroup ToggleButtonGroupRef = null;
 			foreach(Transform child in transform){
 				ToggleButtonGroupRef = child.GetComponent<ToggleButtonGroup>();
-				foundTabs = foundTabs || (ToggleButtonGroupRef != null && ((ToggleButtonGroup)ToggleButtonGroupRef).name == "Tabs");
+				foundTabs = foundTabs || (ToggleButtonGroupRef != null && ToggleButtonGroupRef.name == "Tabs");
 				if(foundTabs){
 					break;
 				}

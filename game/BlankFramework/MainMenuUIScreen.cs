@@ -5,7 +5,7 @@ namespace BlankFramework
 	public class MainMenuUIScreen : UIScreen
 	{
 		
-		private System.Boolean menuOpen;
+		private bool menuOpen;
 		public bool justStarted = false;
 		
 		
@@ -98,26 +98,26 @@ namespace BlankFramework
 			Debug.Log(btn_Info);
 			
 			//position info button
-			float buttonWidth = (btn_Info._SpriteRenderer.sprite.bounds.extents.x * ((Component)btn_Info).transform.lossyScale.x);
-			float buttonHeight = (btn_Info._SpriteRenderer.sprite.bounds.extents.y * ((Component)btn_Info).transform.lossyScale.y);
+			float buttonWidth = (btn_Info._SpriteRenderer.sprite.bounds.extents.x * btn_Info.transform.lossyScale.x);
+			float buttonHeight = (btn_Info._SpriteRenderer.sprite.bounds.extents.y * btn_Info.transform.lossyScale.y);
 			float padding = .3f;
 			// set the padding
 			Debug.Log("set the padding");
 			Vector3 pos = guiCamera.ScreenToWorldPoint(new Vector3(Screen.width, 0, 1));
 			Vector3 btnPosition = new Vector3(pos.x - ( buttonWidth + padding), pos.y + ((buttonHeight + padding)), pos.z);
 			
-			((Component)btn_Info).transform.position = btnPosition;
+			btn_Info.transform.position = btnPosition;
 			Debug.Log("set the padding");
 			
 			//position menu overlay
-			Debug.Log("Sprite: "+MenuOverlay.sprite+" - "+((Component)MenuOverlay).gameObject);
-			float width = (MenuOverlay.sprite.bounds.extents.x) * ((Component)MenuOverlay).gameObject.transform.lossyScale.x;
-			float height = (MenuOverlay.sprite.bounds.extents.y) * ((Component)MenuOverlay).gameObject.transform.lossyScale.y;
+			Debug.Log("Sprite: "+MenuOverlay.sprite+" - "+MenuOverlay.gameObject);
+			float width = (MenuOverlay.sprite.bounds.extents.x) * MenuOverlay.gameObject.transform.lossyScale.x;
+			float height = (MenuOverlay.sprite.bounds.extents.y) * MenuOverlay.gameObject.transform.lossyScale.y;
 			Debug.Log("what?");
 			Vector3 overlayPos  = guiCamera.ScreenToWorldPoint(new Vector3(0, 0, 1));
 
 			btnPosition = new Vector3(overlayPos.x + width, overlayPos.y + height, 3);
-			((Component)MenuOverlay).gameObject.transform.position = btnPosition;
+			MenuOverlay.gameObject.transform.position = btnPosition;
 			
 		}
 		

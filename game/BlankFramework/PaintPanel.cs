@@ -81,7 +81,7 @@ namespace BlankFramework
 				paintButton.Config = paint;
 				paintButton._SpriteRenderer.color = paint.color;
 				
-				paintSelections.Add((ToggleButton)paintButton);
+				paintSelections.Add(paintButton);
 				me.name = paint.ID + " Toggle Button";
 				
 				paintButton.OnChanged += onToggleButtonChanged;
@@ -126,7 +126,7 @@ namespace BlankFramework
 		private void onToggleButtonChanged(ToggleButton t)
 		{
 			PaintColorToggleButton paint = t as PaintColorToggleButton;		
-			(proj.gameObject.GetComponent<PaintController>() as PaintController).SetColor(paint.Config.color);
+			proj.gameObject.GetComponent<PaintController>().SetColor(paint.Config.color);
 			
 			
 			(alphaSlider.IncreaseIcon.GetComponent(typeof(SpriteRenderer)) as SpriteRenderer).color = paint.Config.color;
@@ -169,8 +169,8 @@ namespace BlankFramework
 					if(!HasStartedPainting)
 					{
 						Debug.LogWarning("Starting paint renderer");
-						(pc as PaintController).StopPaintRenderer();
-						(pc as PaintController).StartPaintRenderer();
+						pc.StopPaintRenderer();
+						pc.StartPaintRenderer();
 						HasStartedPainting = true;
 					}
 				}
@@ -192,7 +192,7 @@ namespace BlankFramework
 				if(pc != null)
 				{	
 					Debug.LogWarning("Stopping paint renderer");
-					(pc as PaintController).StopPaintRenderer();	
+					pc.StopPaintRenderer();	
 					HasStartedPainting = false;
 				}
 			}

@@ -51,7 +51,7 @@ namespace BlankFramework
 			foreach (var s in sprites)
 			{
 				var col = s.color;
-				col.a = col.a - (float)alpha / maxSprites;
+				col.a = col.a - alpha / maxSprites;
 				s.color = col;
 			}
 

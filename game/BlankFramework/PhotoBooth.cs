@@ -30,7 +30,7 @@ namespace BlankFramework
             this.character.transform.ChangeLayersRecursively(LayerMask.NameToLayer("PhotoBooth"));
             StartCoroutine(saveImage(c));
         }
-        public void TakePicture(String fileName)
+        public void TakePicture(string fileName)
         {
             Debug.Log("Taking Picture");
             if (this.character != null)
@@ -90,8 +90,8 @@ namespace BlankFramework
 
             // create a new texture based off the rect that represents how our thumbnail preview should be rendered
             cam.transform.localPosition = new Vector3(0f, 1f, -7.5f);
-            int w = Mathf.RoundToInt(Screen.width);
-            int h = Mathf.RoundToInt(Screen.height);     
+            int w = Screen.width;
+            int h = Screen.height;     
 
             RenderTexture renderTexture = new RenderTexture(w, h, 24);
             

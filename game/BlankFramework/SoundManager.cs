@@ -25,7 +25,7 @@ namespace BlankFramework {
 
 		public void Awake()
 		{
-			if ((bool)Instance) {
+			if (Instance) {
 				DestroyImmediate(gameObject);
 				return;
 			}
