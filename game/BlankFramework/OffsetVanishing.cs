@@ -60,14 +60,11 @@ public class OffsetVanishing : MonoBehaviour {
         float c = -(far + near) / (far - near);
         float d = -(2.0F * far * near) / (far - near);
         float e = -1.0F;
-        Matrix4x4 m;
-        m = new Matrix4x4 { [0,0] = x ,[0,1] = 0f,[0,2] = a,[0,3] = 0f
+        return new Matrix4x4 { [0,0] = x ,[0,1] = 0f,[0,2] = a,[0,3] = 0f
                     ,[1,0] = 0f,[1,1] = y,[1,2] = b,[1,3] = 0f
                     ,[2,0] = 0f,[2,1]=0f,[2,2] = c,[2,3] = d
                     ,[3,0] = 0f,[3,1] = 0f,[3,2] = e,[3,3] = 0f
         };
-
-        return m;
     }
 }
 }

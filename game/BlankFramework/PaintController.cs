@@ -158,7 +158,6 @@ public class PaintController : MonoBehaviour
 
     public void SetColor(Color c)
     {
-        Projector ptj = (paintProjector.GetComponent<Projector>());
         Color col = paintProjector.material.color;
 
         col.r = c.r;
@@ -245,7 +244,7 @@ public class PaintController : MonoBehaviour
             }
             Vector3 toMiddle = placement.from + ((delta.normalized * time));
 
-            chits = NormalDetector.GetCharacterHits(toMiddle, 000, Camera.main, characterLayerMask);
+            chits = NormalDetector.GetCharacterHits(toMiddle, 0, Camera.main, characterLayerMask);
             if (chits.Count > 0)
             {
                 if (currentPaintTarget == null)

@@ -28,8 +28,7 @@ namespace BlankFramework
 		public static StateArea FindStateArea(string areaID)
 		{
 			StateArea[] all = FindObjectsOfType<StateArea>();
-			StateArea result = all.FirstOrDefault(x => x.areaID == areaID);
-			return result;
+			return all.FirstOrDefault(x => x.areaID == areaID);
 		}				
 
 	}

@@ -22,10 +22,8 @@ namespace BlankFramework
 		public override void PositionAssets ()
 		{
 			Camera camera = GameObject.FindGameObjectWithTag("GUICamera").GetComponent (typeof(Camera)) as Camera;
-			float offsetX;
-			offsetX = CloseButton._SpriteRenderer.sprite.bounds.extents.x * CloseButton.transform.lossyScale.x;	
-			float offsetY;
-			offsetY = CloseButton._SpriteRenderer.sprite.bounds.extents.y * CloseButton.transform.lossyScale.y;
+			float offsetX = CloseButton._SpriteRenderer.sprite.bounds.extents.x * CloseButton.transform.lossyScale.x;	
+			float offsetY = CloseButton._SpriteRenderer.sprite.bounds.extents.y * CloseButton.transform.lossyScale.y;
 			float padding = 0.3f;
 			Vector3 lowerRight = camera.ScreenToWorldPoint (new Vector3 (Screen.width, 0, 1f));
 			
