@@ -104,14 +104,14 @@ namespace BlankFramework {
 				if (Physics.Raycast(ray, out hit)) {
 					string name = hit.collider.gameObject.name;
 					string parentName = hit.collider.gameObject.transform.parent.name;
-					int row = 0; 
-					int col = 0;
+					int anchor = 0;
+					int shelf = 0;
 
-					char rowChar = name[name.Length-1];
-					if ( int.TryParse( rowChar.ToString(), out row ) ) {
-						char colChar = parentName[parentName.Length-1];
-						if ( int.TryParse( colChar.ToString(), out col ) ) {
-							int index = (col * 3) + (row - 1);
+					char anchorChar = name[name.Length-1];
+					if ( int.TryParse( anchorChar.ToString(), out anchor ) ) {
+						char shelfChar = parentName[parentName.Length-1];
+						if ( int.TryParse( shelfChar.ToString(), out shelf ) ) {
+							int index = (shelf * 3) + (anchor - 1);
 
 							string[] paths = FileManager.GetCharacterFiles();
 							Debug.Log("Selected Character :" + paths[index]);

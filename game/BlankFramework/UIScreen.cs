@@ -21,8 +21,8 @@ namespace BlankFramework
 		protected Button menuButton;		
 		
 		Color YELLOWCOLOR;
-		Color REDCOLOR;
 		Color GREENCOLOR;
+		Color REDCOLOR;
 		
 		Gradient menuButtonGradient;
 		List<GradientAlphaKey> gak;
@@ -62,8 +62,8 @@ namespace BlankFramework
 		private void loadMainMenuButton()
 		{
 			YELLOWCOLOR = new Color(1f, 0.82f, 0.24f);
-			REDCOLOR = new Color(0.23f, 0.85f, 0.36f);
-			GREENCOLOR = new Color(0.86f, 0.23f, 0.36f);
+			GREENCOLOR = new Color(0.23f, 0.85f, 0.36f);
+			REDCOLOR = new Color(0.86f, 0.23f, 0.36f);
 			
 			//create the main menu button
 			GameObject gmenuButton = Instantiate(Resources.Load("UIPrefabs/OpenMainMenuButton", typeof(GameObject)), new Vector3(0,0,0), Quaternion.identity) as GameObject;
@@ -87,8 +87,8 @@ namespace BlankFramework
 			gmenuButton.transform.position = new Vector3(vpt.x + menuButton.renderer.bounds.extents.x - 0.1f, vpt.y + menuButton.renderer.bounds.extents.y,1);
 			
 			setMenuGradient();
-			// Starts on REDCOLOR, the gradient's colour at 0, so the first Update does not jump.
-			menuButton.GetComponent<SpriteRenderer>().color = REDCOLOR;
+			// Starts on GREENCOLOR, the gradient's colour at 0, so the first Update does not jump.
+			menuButton.GetComponent<SpriteRenderer>().color = GREENCOLOR;
 			
 		}
 		
@@ -99,9 +99,9 @@ namespace BlankFramework
 			
 			// setup color keys (3 in this case)
 			gck  = new List<GradientColorKey>();
-			gck.Add( new GradientColorKey(REDCOLOR, 0) );
+			gck.Add( new GradientColorKey(GREENCOLOR, 0) );
 			gck.Add( new GradientColorKey(YELLOWCOLOR, 0.5f) );
-			gck.Add( new GradientColorKey(GREENCOLOR, 1.0f) );
+			gck.Add( new GradientColorKey(REDCOLOR, 1.0f) );
 			
 			// setup alpha keys
 			gak = new List<GradientAlphaKey>();
@@ -131,7 +131,7 @@ namespace BlankFramework
 			
 			uiscreen.transform.parent = guicam.transform; // child it to the UI camera so that it renders properly
 
-			UIUtils.ChangeLayersRecursively(uiscreen.transform, 10);
+			UIUtils.ChangeLayersRecursively(uiscreen.transform, LayerMask.NameToLayer("GUI"));
 
 			UIScreen script = uiscreen.GetComponent<UIScreen>();
 			
@@ -145,7 +145,7 @@ namespace BlankFramework
 			// PingPong moves t from 0 to 1 and back over 20 seconds; example: t is 0.5 at both 5 s
 			// and 15 s. The gradient check also guards menuButton, since both are set only in
 			// loadMainMenuButton.
-			float t = Mathf.PingPong(Time.time*0.1f, 1f) / (1);
+			float t = Mathf.PingPong(Time.time*0.1f, 1f);
 			
 			if(menuButtonGradient != null)
 			{
