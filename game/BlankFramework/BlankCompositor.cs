@@ -49,14 +49,14 @@ namespace BlankFramework
 
         public void PreloadTexture()
         {
-            Texture2D freeNoise = new Texture2D(1, 1);
+            Texture2D clearPixel = new Texture2D(1, 1);
             Color col = Color.white;
             col.a = 0;
-            freeNoise.SetPixel(1, 1, col);
-            freeNoise.Apply();
+            clearPixel.SetPixel(1, 1, col);
+            clearPixel.Apply();
 
-            Graphics.Blit(freeNoise, outputTexture);
-            Destroy(freeNoise);
+            Graphics.Blit(clearPixel, outputTexture);
+            Destroy(clearPixel);
         }
 
         public void ClearOutput()
@@ -113,17 +113,17 @@ namespace BlankFramework
 
         public void RenderSingleTexture(Texture texture, Rect r)
         {
-            Material drawTest = new Material(ShaderLibrary.GetShader("Custom/DecalClip"));
-            drawTest.SetVector("_Bounds", new Vector4(r.xMin, r.yMin, r.width, r.height));
+            Material clipMaterial = new Material(ShaderLibrary.GetShader("Custom/DecalClip"));
+            clipMaterial.SetVector("_Bounds", new Vector4(r.xMin, r.yMin, r.width, r.height));
 
-            GameObject layer = AddLayer(texture, 0.5f, drawTest);
+            GameObject layer = AddLayer(texture, 0.5f, clipMaterial);
 
             RenderToSelf();
 
             layer.renderer.enabled = false;
 
             Destroy(layer);
-            Destroy(drawTest);
+            Destroy(clipMaterial);
         }
 
         public void RenderToSelf()
