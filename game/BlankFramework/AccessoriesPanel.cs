@@ -159,7 +159,7 @@ namespace BlankFramework
 		{
 			base.UpdateView();	
 			
-			if(drawerRef.SelectedIndex == 1 && !activatedPanel)
+			if(drawerRef.SelectedIndex == (int)EditPanelType.ACCESSORY && !activatedPanel)
 			{
 				activatedPanel = true;
 				ToggleButtonsThatShouldBeActive();

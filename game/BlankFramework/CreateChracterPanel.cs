@@ -163,7 +163,7 @@ namespace BlankFramework
 			
 			if(d != null)
 			{
-				d.OpenTo(1);
+				d.OpenTo((int)EditPanelType.ACCESSORY);
 			}
 			else
 			{
