@@ -21,8 +21,8 @@ namespace BlankFramework
 		protected Button menuButton;		
 		
 		Color YELLOWCOLOR;
-		Color GREENCOLOR;
 		Color REDCOLOR;
+		Color GREENCOLOR;
 		
 		Gradient menuButtonGradient;
 		List<GradientAlphaKey> gak;
